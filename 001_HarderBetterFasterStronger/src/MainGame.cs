@@ -908,10 +908,10 @@ namespace Harder__Better__Faster__Stronger_
             pos.X -= 64;
             pos.Y += 64;
 
-            spriteBatch.DrawString(smallFont, "No", pos, quittingSelectionYes ? Color.SteelBlue : Color.White);
+            spriteBatch.DrawString(smallFont, "No", pos, quittingSelectionYes ? Color.White : Color.SteelBlue);
 
             pos.X += 128;
-            spriteBatch.DrawString(smallFont, "Yes", pos, quittingSelectionYes ? Color.White : Color.SteelBlue);
+            spriteBatch.DrawString(smallFont, "Yes", pos, quittingSelectionYes ? Color.SteelBlue : Color.White);
 
             spriteBatch.End();
         }
