@@ -341,7 +341,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class Effect
     {
-        public Effect()
+        internal Effect()
         {
             CurrentTechnique = new EffectTechnique();
         }
@@ -359,7 +359,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class EffectTechnique
     {
-        public EffectTechnique()
+        internal EffectTechnique()
         {
             Passes = new EffectPass[] { new EffectPass() };
         }

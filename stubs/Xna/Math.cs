@@ -51,11 +51,6 @@ namespace Microsoft.Xna.Framework
         {
             return X.GetHashCode() ^ (Y.GetHashCode() * 31);
         }
-
-        public override string ToString()
-        {
-            return "{X:" + X + " Y:" + Y + "}";
-        }
     }
 
     public struct Point
