@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
@@ -211,7 +212,7 @@ namespace Harder__Better__Faster__Stronger_
             int height = rows.Length;
             int width = rows[0].Length;
             int[,] map = new int[height, width];
-            var boxes = new System.Collections.Generic.List<Vector2>();
+            List<Vector2> boxes = new List<Vector2>();
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)
