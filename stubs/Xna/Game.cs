@@ -1,7 +1,8 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework): the game loop, its window and the
-// graphics device manager. Run() shows a Windows Forms window ticking at about 60 Hz; Tick() steps
-// the game without a window.
+// graphics device manager. Run() shows a Windows Forms window whose timer runs as many Updates of
+// 1/60 s as real time calls for, then one Draw; Tick() steps the game without a window.
 using System;
+using System.Diagnostics;
 using System.Windows.Forms;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
@@ -77,15 +78,26 @@ namespace Microsoft.Xna.Framework
             window.KeyUp += (sender, e) => Key(e.KeyCode, false);
             Timer timer = new Timer();
             timer.Interval = 16;
+            Stopwatch clock = new Stopwatch();
+            long updates = 0;
             timer.Tick += (sender, e) =>
             {
-                Tick();
+                long due = clock.Elapsed.Ticks / Step.Ticks;
+                while (updates < due && window != null)
+                {
+                    updates++;
+                    total += Step;
+                    Update(new GameTime(Step, total));
+                    GamePad.EndFrame();
+                }
                 if (window != null)
                 {
+                    Draw(new GameTime(Step, total));
                     window.Invalidate();
                 }
             };
             timer.Start();
+            clock.Start();
             Application.Run(window);
             timer.Stop();
         }
