@@ -80,9 +80,10 @@ namespace Harder__Better__Faster__Stronger_
         public static void DrawBG(Texture2D img, Color bg)
         {
             SpriteBatch sp = spriteBatch;
-            // SaveStateMode.None means the wrap sampler states set below are not restored
+            // Immediate applies the batch's own states at Begin, so the wrap sampler states set
+            // below hold when the sprite is drawn. SaveStateMode.None means they are not restored
             // afterwards.
-            sp.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+            sp.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
             Rectangle area = new Rectangle(0, 0, 1280, 720);
             graphics.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
             graphics.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;

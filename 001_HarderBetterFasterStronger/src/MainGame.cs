@@ -384,6 +384,7 @@ namespace Harder__Better__Faster__Stronger_
                     toneSnd.Play();
                     Sounds.sirenGrp.SetVolume(0);
                     inverse = false;
+                    blur = false;
                     // Set to -1 so that the maxHs++ below leaves the cap at 0, which means no
                     // messages are shown.
                     maxHs = -1;
@@ -402,6 +403,7 @@ namespace Harder__Better__Faster__Stronger_
                     toneSnd.Play();
                     Sounds.sirenGrp.SetVolume(0);
                     inverse = false;
+                    blur = false;
                     maxHs = -1;
                     hs.Clear();
                     GamePad.SetVibration(Input.controllingPlayer, 0f, 0f);
@@ -824,7 +826,7 @@ namespace Harder__Better__Faster__Stronger_
 
             dev.SetRenderTarget(0, Graphics.OffScreen);
 
-            spriteBatch.Begin(SpriteBlendMode.None,SpriteSortMode.Deferred, SaveStateMode.None);
+            spriteBatch.Begin(SpriteBlendMode.None,SpriteSortMode.Immediate, SaveStateMode.None);
             if (blur)
             {
                 EffectOn(Graphics.Blur);
@@ -843,7 +845,7 @@ namespace Harder__Better__Faster__Stronger_
             // The colour bars replace the normal background from TV_SIGNAL onward.
             Graphics.DrawBG(craziness<TV_SIGNAL?Graphics.bg:Graphics.ColorBars, bg);
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.Deferred, SaveStateMode.None);
+            spriteBatch.Begin(SpriteBlendMode.AlphaBlend,SpriteSortMode.Immediate, SaveStateMode.None);
 
             if (craziness == FRACTAL)
             {

@@ -18,7 +18,8 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public enum SpriteSortMode
     {
-        Deferred
+        Deferred,
+        Immediate
     }
 
     public enum SaveStateMode
