@@ -90,7 +90,7 @@ namespace Harder__Better__Faster__Stronger_ {
         public static void DrawBG(Texture2D img, Color bg) {
             SpriteBatch s = Graphics.spriteBatch;
             s.Begin(SpriteBlendMode.AlphaBlend,
-                SpriteSortMode.Deferred, SaveStateMode.None);
+                SpriteSortMode.Immediate, SaveStateMode.None);
             Rectangle screen = new Rectangle(0, 0, 1280, 720);
 
             graphics.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
