@@ -25,7 +25,7 @@ namespace Harder__Better__Faster__Stronger_
         {
             // The upper bound is exclusive, so the +1 lets H4 be picked; Display at index 0 is
             // never used.
-            font = Graphics.fonts[(int)Game1.r.Next(
+            font = Graphics.fonts[Game1.r.Next(
                 (int)Graphics.Fonts.H1,
                 (int)Graphics.Fonts.H4 + 1)]; // First font is for GUI
             str = ChooseString(craziness);

@@ -92,7 +92,7 @@ namespace Harder__Better__Faster__Stronger_
             ChangeMap(m);
             maxQuota = 5;
             quota = maxQuota;
-            msLeftMax = (int)25e3;
+            msLeftMax = 25000;
             msLeft = msLeftMax;
             score = 0;
             // Starts from the best saved score so the HISCORE display can be overtaken during this
@@ -103,8 +103,8 @@ namespace Harder__Better__Faster__Stronger_
             maxHs = 0;
             lastFlash=0;
             // With no signed-in gamer the name stays null, and UpdateHighScore then skips saving.
-            if (Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[Input.controllingPlayer] != null)
-                playerName = Microsoft.Xna.Framework.GamerServices.Gamer.SignedInGamers[Input.controllingPlayer].Gamertag;
+            if (Gamer.SignedInGamers[Input.controllingPlayer] != null)
+                playerName = Gamer.SignedInGamers[Input.controllingPlayer].Gamertag;
             else
                 playerName = null;
         }
@@ -254,7 +254,7 @@ namespace Harder__Better__Faster__Stronger_
                 h.Update();
             // Dead messages are removed after the update loop, because the list cannot be changed
             // while foreach walks it.
-            hs.RemoveAll((Hallucination h) => { return h.Dead(); });
+            hs.RemoveAll(h => h.Dead());
             if (hs.Count < maxHs)
             {
                 // The chance of a new message is 1 in 50 per frame, or 1 in 25 at BRUTAL, while
@@ -324,7 +324,7 @@ namespace Harder__Better__Faster__Stronger_
                 // FINAL_BOSS moves to APOCALYPSE with a 10 s timer and a quota too large to ever
                 // empty.
                 maxQuota = 999;
-                msLeftMax = (int)10e3;
+                msLeftMax = 10000;
             }
             else
             {
@@ -805,7 +805,7 @@ namespace Harder__Better__Faster__Stronger_
                         {
                             if ((int)workerPos.X != x || (int)workerPos.Y != y)
                             {
-                                spriteBatch.Draw(Graphics.workerGfx, new Vector2((float)(x * 64 + mapOffsetX), (float)(y * 64 + mapOffsetY)), Color.White);
+                                spriteBatch.Draw(Graphics.workerGfx, new Vector2(x * 64 + mapOffsetX, y * 64 + mapOffsetY), Color.White);
                             }
                         }
                     }
