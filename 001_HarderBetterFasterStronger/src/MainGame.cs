@@ -37,10 +37,6 @@ namespace Harder__Better__Faster__Stronger_
         const int BRUTAL = 7;
         const int TV_SIGNAL = 8;
         const int FINAL_BOSS = 9;
-        /// <summary>
-        /// APOCALYPSE is also used as the number 10 in UpdateScore and DrawGUI, so changing its
-        /// value changes the score and the timer display too.
-        /// </summary>
         const int APOCALYPSE = 10;
 
         // gameplay stuff
@@ -417,7 +413,7 @@ namespace Harder__Better__Faster__Stronger_
         {
             // Each solved map gives 100*maxQuota/5 plus 10 points per whole second left; for
             // example, a quota of 5 with 12.4 s left gives 100 + 120 = 220.
-            score += 100 * maxQuota / 5 + (msLeft / 1000) * APOCALYPSE;
+            score += 100 * maxQuota / 5 + (msLeft / 1000) * 10;
             if (score > highScore)
             {
                 highScore = score;
@@ -975,7 +971,7 @@ namespace Harder__Better__Faster__Stronger_
             int y = Graphics.graphics.GraphicsDevice.Viewport.TitleSafeArea.Top;
 
             SpriteBatch spriteBatch = Graphics.spriteBatch;
-            SpriteFont font = Graphics.fonts[0];
+            SpriteFont font = Graphics.fonts[Graphics.GUI_FONT];
             Color textColor = inverse ? Color.White : Color.Black;
 
             string quotaString = string.Format("QUOTA:  {0:D2}", quota);
@@ -984,7 +980,7 @@ namespace Harder__Better__Faster__Stronger_
             int timeLeftSec = msLeft / 1000;
             // Divides by 10 to show hundredths of a second; for example, 12345 ms shows as
             // "12.34".
-            int timeLeftMs = (msLeft % 1000)/APOCALYPSE;
+            int timeLeftMs = (msLeft % 1000) / 10;
             string timeString = string.Format("TIME:  {0:D2}.{1:D2}", timeLeftSec, timeLeftMs);
             spriteBatch.DrawString(font, timeString, new Vector2(4 + x, 20 + y), textColor);
 
