@@ -144,62 +144,62 @@ namespace Harder__Better__Faster__Stronger_ {
             SpriteBatch spriteBatch = Graphics.spriteBatch;
             SpriteFont titleFont = Graphics.fonts[4];
             SpriteFont smallTitleFont = Graphics.fonts[3];
-            SpriteFont displayFont = Graphics.fonts[2];
+            SpriteFont smallFont = Graphics.fonts[2];
             Rectangle screen = Graphics.graphics.GraphicsDevice.Viewport.TitleSafeArea;
 
             Vector2 biggerSize = titleFont.MeasureString("BIGGER");
-            Vector2 aabSze = smallTitleFont.MeasureString("AND/OR");
+            Vector2 andOrSize = smallTitleFont.MeasureString("AND/OR");
             Vector2 betterSize = titleFont.MeasureString("BETTER");
             Vector2 loc;
 
 
             // "AND/OR" is centred, and its bottom sits 11 pixels above the bottom of the big
             // words.
-            loc = new Vector2(screen.Center.X - aabSze.X / 2, screen.Top + biggerSize.Y - aabSze.Y - 11);
+            loc = new Vector2(screen.Center.X - andOrSize.X / 2, screen.Top + biggerSize.Y - andOrSize.Y - 11);
             spriteBatch.DrawString(smallTitleFont, "AND/OR", loc, c);
             // "BIGGER" is placed 50 pixels to the left of "AND/OR", and "BETTER" 50 pixels to its
             // right.
             loc = new Vector2(loc.X - 50 - biggerSize.X, screen.Top);
             spriteBatch.DrawString(titleFont, "BIGGER", loc, c);
-            loc = new Vector2(screen.Center.X + aabSze.X / 2 + 50, screen.Top);
+            loc = new Vector2(screen.Center.X + andOrSize.X / 2 + 50, screen.Top);
             spriteBatch.DrawString(titleFont, "BETTER", loc, c);
                 loc = new Vector2(screen.Right - 216, screen.Top + betterSize.Y - 20);
-            spriteBatch.DrawString(displayFont, "By Jordan Vale", loc, c);
+            spriteBatch.DrawString(smallFont, "By Jordan Vale", loc, c);
         }
 
         public override void Draw(GameTime gameTime) {
             Graphics.graphics.GraphicsDevice.Clear(Color.Snow);
             SpriteBatch spriteBatch = Graphics.spriteBatch;
-            SpriteFont displayFont = Graphics.fonts[3];
+            SpriteFont menuFont = Graphics.fonts[3];
             Rectangle screen = Graphics.graphics.GraphicsDevice.Viewport.TitleSafeArea;
 
             if (fadeState == 0) {
-                // (int)fadeIn / FADE_TIME divides as float because FADE_TIME is a float, giving
-                // 0..1; e.g. 1500 ms makes 0.5.
-                Graphics.DrawBG(Graphics.bg, new Color(Color.Snow, (int)fadeIn / FADE_TIME));
+                // fadeIn / FADE_TIME divides as float because FADE_TIME is a float, giving 0..1;
+                // e.g. 1500 ms makes 0.5.
+                Graphics.DrawBG(Graphics.bg, new Color(Color.Snow, fadeIn / FADE_TIME));
                 spriteBatch.Begin();
-                Color c = new Color(Color.Black, (int)fadeIn / FADE_TIME);
+                Color c = new Color(Color.Black, fadeIn / FADE_TIME);
                 DrawTitle(c);
             } else if (fadeState == 1) {
                 Graphics.DrawBG(Graphics.bg, Color.Snow);
                 spriteBatch.Begin();
                 DrawTitle(Color.Black);
-                Color c = new Color(Color.Black, (int)fadeIn / FADE_TIME);
-                Vector2 message = displayFont.MeasureString("Press A, please.");
+                Color c = new Color(Color.Black, fadeIn / FADE_TIME);
+                Vector2 message = menuFont.MeasureString("Press A, please.");
                 message.X = (screen.Width / 2) - (message.X / 2) + screen.Left;
                 message.Y = 400 + message.Y * 1.5f;
-                spriteBatch.DrawString(displayFont, "Press A, please.", message, c);
+                spriteBatch.DrawString(menuFont, "Press A, please.", message, c);
             } else {
                 Graphics.DrawBG(Graphics.bg, Color.Snow);
                 spriteBatch.Begin();
                 DrawTitle(Color.Black);
                 for (int i = menu.Length - 1; i >= 0; i--) {
-                    Vector2 loc = displayFont.MeasureString(menu[i]);
+                    Vector2 loc = menuFont.MeasureString(menu[i]);
                     loc.X = (screen.Width / 2) - (loc.X / 2) + screen.Left;
                     // Drawn bottom-up: the last item rests on the safe area's bottom and each
                     // earlier one sits one line height higher.
                     loc.Y = screen.Bottom - loc.Y * (menu.Length - i);
-                    spriteBatch.DrawString(displayFont, menu[i], loc, (selected == i) ? Color.SteelBlue : Color.Black);
+                    spriteBatch.DrawString(menuFont, menu[i], loc, (selected == i) ? Color.SteelBlue : Color.Black);
                 }
             }
             spriteBatch.End();
