@@ -26,7 +26,7 @@ namespace Harder__Better__Faster__Stronger_ {
 
             SpriteBatch spriteBatch = Graphics.spriteBatch;
             SpriteFont titleFont = Graphics.fonts[4];
-            SpriteFont displayFont = Graphics.fonts[2];
+            SpriteFont GUIfont = Graphics.fonts[2];
             Rectangle screen = Graphics.graphics.GraphicsDevice.Viewport.TitleSafeArea;
 
             Graphics.DrawBG(Graphics.bg, Color.Snow);
@@ -49,16 +49,16 @@ namespace Harder__Better__Faster__Stronger_ {
             location.Y = location.Y+(location.Y-screen.Top-24);
             for (int i = 0; i < Game1.HighScores.Length; i++) {
                 string dataString = Game1.HighScores[i].ToString();
-                spriteBatch.DrawString(displayFont, Game1.HighScoreNames[i], location, Color.Black);
+                spriteBatch.DrawString(GUIfont, Game1.HighScoreNames[i], location, Color.Black);
                 // Scores are right-aligned by subtracting their measured width from the safe
                 // area's right edge, while names stay left-aligned.
-                spriteBatch.DrawString(displayFont, dataString, new Vector2((float)screen.Right - displayFont.MeasureString(dataString).X, location.Y), Color.Black);
+                spriteBatch.DrawString(GUIfont, dataString, new Vector2(screen.Right - GUIfont.MeasureString(dataString).X, location.Y), Color.Black);
                     location.Y += 32;
             }
-            Vector2 backLoc = displayFont.MeasureString("Back");
+            Vector2 backLoc = GUIfont.MeasureString("Back");
             backLoc.X = (screen.Width / 2) - (backLoc.X / 2) + screen.Left;
             backLoc.Y = screen.Bottom - backLoc.Y - 2;
-            spriteBatch.DrawString(displayFont, "Back", backLoc, Color.SteelBlue);
+            spriteBatch.DrawString(GUIfont, "Back", backLoc, Color.SteelBlue);
             spriteBatch.End();
         }
 

@@ -86,8 +86,8 @@ namespace Harder__Better__Faster__Stronger_
             Graphics.graphics.GraphicsDevice.Clear(Color.WhiteSmoke);
 
             SpriteBatch sb = Graphics.spriteBatch;
-            SpriteFont f = Graphics.fonts[4];
-            SpriteFont f2 = Graphics.fonts[2];
+            SpriteFont titleFont = Graphics.fonts[4];
+            SpriteFont GUIfont = Graphics.fonts[2];
             Rectangle titleSafeArea = Graphics.graphics.GraphicsDevice.Viewport.TitleSafeArea;
 
             Graphics.DrawBG(Graphics.bg, Color.Snow);
@@ -99,10 +99,10 @@ namespace Harder__Better__Faster__Stronger_
             if (page == 1)
             {
                 //controls!
-                Vector2 pos = f.MeasureString("CONTROLS");
+                Vector2 pos = titleFont.MeasureString("CONTROLS");
                 pos.X = titleSafeArea.Width / 2 - pos.X / 2 + titleSafeArea.Left;
                 pos.Y = titleSafeArea.Top;
-                sb.DrawString(f, "CONTROLS", pos, Color.Black);
+                sb.DrawString(titleFont, "CONTROLS", pos, Color.Black);
 
                 pos.X = titleSafeArea.Width / 2 - Graphics.controlGfx.Width / 2 + titleSafeArea.Left;
                 pos.Y = pos.Y + 128;
@@ -110,10 +110,10 @@ namespace Harder__Better__Faster__Stronger_
             }
             else if (page == 0)
             {
-                Vector2 pos = f.MeasureString("DEAR NEW EMPLOYEE");
+                Vector2 pos = titleFont.MeasureString("DEAR NEW EMPLOYEE");
                 pos.X = titleSafeArea.Width / 2 - pos.X / 2 + titleSafeArea.Left;
                 pos.Y = titleSafeArea.Y;
-                sb.DrawString(f, "DEAR NEW EMPLOYEE", pos, Color.Black);
+                sb.DrawString(titleFont, "DEAR NEW EMPLOYEE", pos, Color.Black);
 
                 string[] letter = new string[] { "Welcome to the working world. We're so glad that you're now a part of our",
                 "little corporate family. We're gonna leverage your synergy and have you",
@@ -126,17 +126,17 @@ namespace Harder__Better__Faster__Stronger_
 
                 foreach (string l in letter)
                 {
-                    pos.X = titleSafeArea.Width / 2 - f2.MeasureString(l).X / 2 + titleSafeArea.Left;
-                    sb.DrawString(f2, l, pos, Color.Black);
+                    pos.X = titleSafeArea.Width / 2 - GUIfont.MeasureString(l).X / 2 + titleSafeArea.Left;
+                    sb.DrawString(GUIfont, l, pos, Color.Black);
                     pos.Y = pos.Y + 32;
                 }
             }
             else if (page == 2)
             {
-                Vector2 pos = f.MeasureString("CREDITS");
+                Vector2 pos = titleFont.MeasureString("CREDITS");
                 pos.X = titleSafeArea.Width / 2 - pos.X / 2 + titleSafeArea.Left;
                 pos.Y = titleSafeArea.Y;
-                sb.DrawString(f, "CREDITS", pos, Color.Black);
+                sb.DrawString(titleFont, "CREDITS", pos, Color.Black);
 
                 string[] credits = new string[]{"Game by Jordan Vale", "", "All sounds and music are either public domain or made with DrPetter's sfxr.",
                     "Many thanks to DrPetter", "", "Developed using XNA", "", "All text typeset in Futura", "", "Thank you for playing"};
@@ -145,22 +145,22 @@ namespace Harder__Better__Faster__Stronger_
 
                 foreach (string c in credits)
                 {
-                    pos.X = titleSafeArea.Width / 2 - f2.MeasureString(c).X / 2 + titleSafeArea.Left;
-                    sb.DrawString(f2, c, pos, Color.Black);
+                    pos.X = titleSafeArea.Width / 2 - GUIfont.MeasureString(c).X / 2 + titleSafeArea.Left;
+                    sb.DrawString(GUIfont, c, pos, Color.Black);
                     pos.Y = pos.Y + 32;
                 }
             }
 
             //cursory subpage changing controls
 
-            Vector2 m = new Vector2(titleSafeArea.Left, titleSafeArea.Bottom - f2.MeasureString("<").Y - 2);
-            sb.DrawString(f2, "Previous Page", m, selected == 0 ? Color.SteelBlue : Color.Black);
-            m.X = m.X + f2.MeasureString("Previous Page").X + 16;
-            sb.DrawString(f2, "/", m, Color.Black);
-            m.X = m.X + 32;
-            sb.DrawString(f2, "Next Page", m, selected == 1 ? Color.SteelBlue : Color.Black);
-            m.X = titleSafeArea.Right - f2.MeasureString("Back").X;
-            sb.DrawString(f2, "Back", m, selected == 2 ? Color.SteelBlue : Color.Black);
+            Vector2 barPos = new Vector2(titleSafeArea.Left, titleSafeArea.Bottom - GUIfont.MeasureString("<").Y - 2);
+            sb.DrawString(GUIfont, "Previous Page", barPos, selected == 0 ? Color.SteelBlue : Color.Black);
+            barPos.X = barPos.X + GUIfont.MeasureString("Previous Page").X + 16;
+            sb.DrawString(GUIfont, "/", barPos, Color.Black);
+            barPos.X = barPos.X + 32;
+            sb.DrawString(GUIfont, "Next Page", barPos, selected == 1 ? Color.SteelBlue : Color.Black);
+            barPos.X = titleSafeArea.Right - GUIfont.MeasureString("Back").X;
+            sb.DrawString(GUIfont, "Back", barPos, selected == 2 ? Color.SteelBlue : Color.Black);
 
             sb.End();
         }
