@@ -62,7 +62,7 @@ namespace Harder__Better__Faster__Stronger_
         {
             // Inverted scale: 10 gives 0.1, 5 gives 0.5 and 0 gives 0.9, so a higher menu number
             // means a smaller stored value.
-            return 0.1f + (float)(10 - sensitivity) * 0.08f;
+            return 0.1f + (10 - sensitivity) * 0.08f;
         }
 
         /// <summary>
@@ -105,7 +105,7 @@ namespace Harder__Better__Faster__Stronger_
                 Sounds.soundBank.GetCue("bewm").Play();
                 Sounds.musicVolume = VolumeIntToFloat(musicVolume);
 
-                mode = 0;
+                mode = CHOOSE;
             }
             else if (Input.IsKeyHit(Input.Cancel))
             {
@@ -115,7 +115,7 @@ namespace Harder__Better__Faster__Stronger_
                 Sounds.musicGrp.SetVolume(Sounds.musicVolume);
                 Sounds.soundBank.GetCue("step").Play();
 
-                mode = 0;
+                mode = CHOOSE;
             }
 
             // Movement is still read on the frame that OK or Cancel was pressed, so one frame can
@@ -146,7 +146,7 @@ namespace Harder__Better__Faster__Stronger_
                 Sounds.soundBank.GetCue("bewm").Play();
                 Sounds.soundVolume = VolumeIntToFloat(soundVolume);
 
-                mode = 0;
+                mode = CHOOSE;
             }
             else if (Input.IsKeyHit(Input.Cancel))
             {
@@ -154,7 +154,7 @@ namespace Harder__Better__Faster__Stronger_
                 Sounds.sndGrp.SetVolume(Sounds.soundVolume);
                 Sounds.soundBank.GetCue("step").Play();
 
-                mode = 0;
+                mode = CHOOSE;
             }
 
             Buttons? mv = Input.GetMovementDirection();
@@ -185,14 +185,14 @@ namespace Harder__Better__Faster__Stronger_
                 Sounds.soundBank.GetCue("bewm").Play();
                 Input.thumbstickSensitivity = SensitivityIntToFloat(thumbstickSensitivity);
 
-                mode = 0;
+                mode = CHOOSE;
             }
             else if (Input.IsKeyHit(Input.Cancel))
             {
                 Sounds.soundBank.GetCue("step").Play();
                 thumbstickSensitivity = SensitivityFloatToInt(Input.thumbstickSensitivity);
 
-                mode = 0;
+                mode = CHOOSE;
             }
 
             Buttons? mv = Input.GetMovementDirection();
@@ -302,20 +302,20 @@ namespace Harder__Better__Faster__Stronger_
             Graphics.graphics.GraphicsDevice.Clear(Color.WhiteSmoke);
 
             SpriteBatch sb = Graphics.spriteBatch;
-            SpriteFont f = Graphics.fonts[4];
-            SpriteFont f2 = Graphics.fonts[2];
+            SpriteFont titleFont = Graphics.fonts[4];
+            SpriteFont GUIfont = Graphics.fonts[2];
             Rectangle titleSafeArea = Graphics.graphics.GraphicsDevice.Viewport.TitleSafeArea;
 
             Graphics.DrawBG(Graphics.bg, Color.Snow);
 
             sb.Begin(SpriteBlendMode.AlphaBlend);
 
-            Vector2 pos = f.MeasureString("OPTIONS");
+            Vector2 pos = titleFont.MeasureString("OPTIONS");
 
             pos.X = titleSafeArea.Width / 2 - pos.X / 2 + titleSafeArea.Left;
             pos.Y = titleSafeArea.Top;
 
-            sb.DrawString(f, "OPTIONS", pos, Color.Black);
+            sb.DrawString(titleFont, "OPTIONS", pos, Color.Black);
 
             for (int i = 0; i < menu.Length; i++)
             {
@@ -344,13 +344,13 @@ namespace Harder__Better__Faster__Stronger_
                     }
                 }
 
-                Vector2 m = f2.MeasureString(str);
-                m.X = titleSafeArea.Width / 2 - m.X / 2 + titleSafeArea.Left;
+                Vector2 itemPos = GUIfont.MeasureString(str);
+                itemPos.X = titleSafeArea.Width / 2 - itemPos.X / 2 + titleSafeArea.Left;
                 // Rows are spaced by the measured line height, starting 160 pixels below the
                 // title.
-                m.Y = pos.Y + 160 + i * m.Y;
+                itemPos.Y = pos.Y + 160 + i * itemPos.Y;
 
-                sb.DrawString(f2, str, m, selected == i ? Color.SteelBlue : Color.Black);
+                sb.DrawString(GUIfont, str, itemPos, selected == i ? Color.SteelBlue : Color.Black);
             }
 
             sb.End();
