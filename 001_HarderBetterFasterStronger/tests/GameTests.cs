@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// One test a job of part 001 (jobs.md 1 to 10), driven through Game1 and the pad.
+    /// One test for each thing the player does in part 001, driven through Game1 and the pad.
     /// </summary>
     public class GameTests
     {

@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Part 002's jobs (jobs.md 1 to 4, 10 and 11) through its own screens, then the options rules.
+    /// What the player does on part 002's own screens, then the options rules.
     /// </summary>
     public class GameTests
     {
